@@ -188,7 +188,7 @@ namespace EEPROMPROG
             try
             {
                 StreamWriter sw = new StreamWriter(filename, false);
-                Int16 adress = 0;
+                Int32 adress = 0;
                 while(adress < data.Length)
                 {
                     string line = ":";
@@ -759,7 +759,7 @@ namespace EEPROMPROG
                     dataLen = data.Length - address;
                 }
                 byte byteCount = (byte)(adrLen + dataLen + 1);
-                byte checksum = (byte)dataLen;
+                byte checksum = byteCount;
                 checksum += (byte)(address & 0xFF);
                 checksum += (byte)((address >> 8) & 0xFF);
                 checksum += (byte)((address >> 16) & 0xFF);
