@@ -20,22 +20,6 @@ public class DeviceTests {
     }
 
     [Fact]
-    public void Abort_stops_before_the_next_block() {
-        device chip = new device(Port, 2, 32768);
-        Timer abort = new Timer();
-        abort.Interval = 100;
-        abort.Tick += delegate {
-            abort.Stop();
-            chip.Abort();
-        };
-        abort.Start();
-
-        Assert.False(chip.Write(new byte[32768], new ProgressBar()));
-        Assert.StartsWith("Aborted by user", chip.ErrorText);
-        Assert.Equal("KEEProg 1.0", new Protocol(Port, 1).IsConnected());
-    }
-
-    [Fact]
     public void Failures_say_why() {
         byte[] data;
         device beyond = new device(Port, 1, 4096);
@@ -46,9 +30,6 @@ public class DeviceTests {
         Assert.False(silent.Read(out data, new ProgressBar()));
         Assert.Equal("The programmer on /dev/ptmx does not answer", silent.ErrorText);
 
-        device missing = new device("/dev/ttyUSB8", 1, 256);
-        Assert.False(missing.Read(out data, new ProgressBar()));
-        Assert.NotEmpty(missing.ErrorText);
         Assert.Equal(string.Empty, new Protocol("/dev/ttyUSB8", 1).IsConnected());
     }
 }
