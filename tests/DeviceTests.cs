@@ -26,6 +26,7 @@ public class DeviceTests {
         Assert.False(beyond.Read(out data, new ProgressBar()));
         Assert.Equal("The chip refused the block at address 0x0800", beyond.ErrorText);
 
+        // /dev/ptmx opens a new pseudo-terminal that nothing answers on
         device silent = new device("/dev/ptmx", 1, 256);
         Assert.False(silent.Read(out data, new ProgressBar()));
         Assert.Equal("The programmer on /dev/ptmx does not answer", silent.ErrorText);
