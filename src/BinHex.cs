@@ -33,9 +33,25 @@ namespace EEPROMPROG
         /// </summary>
         /// <param name="line">HEX line</param>
         /// <returns>data begin address</returns>
-        private short GetAdr(string line)
+        private int GetAdr(string line)
         {
-            return short.Parse(line.Substring(2, 4), System.Globalization.NumberStyles.AllowHexSpecifier);
+            return int.Parse(line.Substring(2, 4), System.Globalization.NumberStyles.AllowHexSpecifier);
+        }
+
+        /// <summary>
+        /// Read the base address that an extended segment (02) or linear (04) address record sets
+        /// </summary>
+        /// <param name="line">HEX line</param>
+        /// <param name="current">base address before this line</param>
+        /// <returns>base address for the data records that follow</returns>
+        private int GetBaseAdr(string line, int current)
+        {
+            switch (GetRType(line))
+            {
+                case 2: return int.Parse(line.Substring(8, 4), System.Globalization.NumberStyles.AllowHexSpecifier) << 4;
+                case 4: return int.Parse(line.Substring(8, 4), System.Globalization.NumberStyles.AllowHexSpecifier) << 16;
+            }
+            return current;
         }
 
         /// <summary>
@@ -87,7 +103,7 @@ namespace EEPROMPROG
         {
             byte sum = 0;
             sum += this.GetDataLen(line);
-            short adr = this.GetAdr(line);
+            int adr = this.GetAdr(line);
             sum += (byte)(adr / 256);
             sum += (byte)(adr & 0xFF);
             sum += this.GetRType(line);
@@ -126,14 +142,16 @@ namespace EEPROMPROG
                     return false;
                 file = file.Substring(1);
                 string[] lines = file.Split(':');
-                Int16 maxSegment = 0;
+                Int32 maxSegment = 0;
                 byte maxSegmentLen = 0;
-                for (int l = lines.Length - 2; l >= 0; l--)
+                int baseAdr = 0;
+                for (int l = 0; l < lines.Length - 1; l++)
                 {
                     // finding max segment and its len
-                    Int16 adress = GetAdr(lines[l]);
+                    baseAdr = GetBaseAdr(lines[l], baseAdr);
+                    Int32 adress = baseAdr + GetAdr(lines[l]);
                     byte dLen = GetDataLen(lines[l]);
-                    if (maxSegment < adress)
+                    if (maxSegment <= adress)
                     {
                         maxSegment = adress;
                         maxSegmentLen = dLen;
@@ -146,13 +164,15 @@ namespace EEPROMPROG
                 {
                     data[i] = 0xFF;
                 }
+                baseAdr = 0;
                 for (int l = 0; l < lines.Length; l++)
                 {
                     // finding data records with good crc
                     byte type = GetRType(lines[l]);
+                    baseAdr = GetBaseAdr(lines[l], baseAdr);
                     if ((type == 0)&&(IsCRCOK(lines[l])))
                     {
-                        Int16 adress = GetAdr(lines[l]);
+                        Int32 adress = baseAdr + GetAdr(lines[l]);
                         byte[] buf = GetData(lines[l]);
                         buf.CopyTo(data, adress);
                     }
@@ -191,6 +211,12 @@ namespace EEPROMPROG
                 Int32 adress = 0;
                 while(adress < data.Length)
                 {
+                    if ((adress > 0) && ((adress & 0xFFFF) == 0))
+                    {
+                        // extended linear address record for the next 64 KB
+                        byte eCrc = (byte)(0x100 - (6 + (adress >> 24) + ((adress >> 16) & 0xFF)));
+                        sw.Write(":02000004" + (adress >> 16).ToString("X4") + eCrc.ToString("X2") + "\r\n");
+                    }
                     string line = ":";
                     // add data count
                     byte dCount = 0x10;
@@ -198,7 +224,7 @@ namespace EEPROMPROG
                         dCount = (byte)(data.Length - adress);
                     line += dCount.ToString("X2");
                     // add offset
-                    line += adress.ToString("X4");
+                    line += (adress & 0xFFFF).ToString("X4");
                     // set record type
                     line += "00";
                     //calculate CRC
@@ -234,7 +260,7 @@ namespace EEPROMPROG
             bool result = true;
             try
             {
-                FileStream fs = new FileStream(filename, FileMode.Open);
+                FileStream fs = new FileStream(filename, FileMode.Open, FileAccess.Read);
                 data = new byte[fs.Length];
                 fs.Read(data, 0, data.Length);
                 fs.Close();
@@ -274,7 +300,7 @@ namespace EEPROMPROG
         /// <returns>TRUE if file load is success</returns>
         public bool LoadFile(string filename)
         {
-            string fext = filename.Substring(filename.LastIndexOf('.'));
+            string fext = Path.GetExtension(filename);
             fext = fext.ToLower();
             bool result = true;
             switch (fext)
@@ -293,7 +319,7 @@ namespace EEPROMPROG
         /// <returns>TRUE if save is OK</returns>
         public bool SaveFile(string filename)
         {
-            string fext = filename.Substring(filename.LastIndexOf('.'));
+            string fext = Path.GetExtension(filename);
             fext = fext.ToLower();
             bool result = true;
             switch (fext)
