@@ -374,7 +374,14 @@ namespace EEPROMPROG {
             if (dialog.ShowDialog() == DialogResult.OK) {
                 string fname = FILENAME;
                 FILENAME = dialog.FileName;
-                buffer.LoadFile(FILENAME);
+                if (!buffer.LoadFile(FILENAME)) {
+                    MessageBox.Show("Cannot open file " + FILENAME + "!", "Error!");
+                    FILENAME = fname;
+                    if (fname == string.Empty) {
+                        return;
+                    }
+                    buffer.LoadFile(fname);
+                }
                 if (buffer.Length > DEVSIZE) {
                     if (MessageBox.Show("Data in file is bigger than selected device memory!\n Countinue anyway?", "Quastion", MessageBoxButtons.YesNo) != DialogResult.Yes) {
                         FILENAME = fname;

@@ -92,7 +92,10 @@ public class WindowTests {
     public void Open_fits_the_file_to_the_chip_and_asks_before_cutting() {
         Form1 form = Choose("24C01-24C16", "24C02");
         BinHex buffer = Get<BinHex>(form, "buffer");
+        string notHex = Path.Combine(Path.GetTempPath(), "keeprog-text.hex");
+        System.IO.File.WriteAllText(notHex, "not a HEX file");
 
+        Assert.Equal(new[] { "Cannot open file " + notHex + "!" }, Click(form, "btnLoad", notHex));
         Assert.Empty(Click(form, "btnLoad", File(".bin", 100, 7)));
         Assert.Equal(256, buffer.Length);
         Assert.Equal(new byte[] { 7, 106, 0xFF }, new[] { buffer.Data[0], buffer.Data[99], buffer.Data[100] });
