@@ -35,7 +35,7 @@ namespace EEPROMPROG {
         private BinHex buffer = new BinHex();
         #endregion
 
-        private device devInctanse;
+        private device devInstance;
 
         //Dispose
         protected override void Dispose(bool disposing) {
@@ -54,9 +54,9 @@ namespace EEPROMPROG {
 
             SETTINGSFILENAME = Application.StartupPath + "\\" + SETTINGSFILENAME;
 
-            string[] projectors = System.IO.Ports.SerialPort.GetPortNames();
+            string[] ports = System.IO.Ports.SerialPort.GetPortNames();
             cbPorts.Items.Clear();
-            foreach(string port in projectors) {
+            foreach(string port in ports) {
                 cbPorts.Items.Add(port);
             }
 
@@ -87,7 +87,7 @@ namespace EEPROMPROG {
                         break;
                     }
                 }
-                catch(Exception er) {
+                catch(Exception) {
                 }
             }
 
@@ -152,7 +152,7 @@ namespace EEPROMPROG {
 
             try {
                 device proto = new device(cbPorts.SelectedItem.ToString(), DEVTYPE, DEVSIZE);
-                devInctanse = proto;
+                devInstance = proto;
                 byte[] data;
                 if (!proto.Read(out data, progressBar1)) {
                     MessageBox.Show(proto.ErrorText, "Error!");
@@ -163,7 +163,7 @@ namespace EEPROMPROG {
                 }
                 GC.Collect();
 
-                devInctanse = null;
+                devInstance = null;
             }
             catch(Exception er) {
                 MessageBox.Show(er.Message, "Error!");
@@ -201,7 +201,7 @@ namespace EEPROMPROG {
 
             try {
                 device proto = new device(cbPorts.SelectedItem.ToString(), DEVTYPE, DEVSIZE);
-                devInctanse = proto;
+                devInstance = proto;
                 if (!proto.Write(buffer.Data, progressBar1)) {
                     MessageBox.Show(proto.ErrorText, "Error!");
                 }
@@ -209,7 +209,7 @@ namespace EEPROMPROG {
                     MessageBox.Show("Write completed successfully");
                 }
 
-                devInctanse = null;
+                devInstance = null;
             }
             catch(Exception er) {
                 MessageBox.Show(er.Message, "Error!");
@@ -454,7 +454,7 @@ namespace EEPROMPROG {
             try {
                 byte[] tbuf;
                 device proto = new device(cbPorts.SelectedItem.ToString(), DEVTYPE, DEVSIZE);
-                devInctanse = proto;
+                devInstance = proto;
                 if (!proto.Read(out tbuf, progressBar1)) {
                     MessageBox.Show(proto.ErrorText, "Error!");
                 }
@@ -467,7 +467,7 @@ namespace EEPROMPROG {
                     }
                 }
                 proto = null;
-                devInctanse = null;
+                devInstance = null;
             }
             catch(Exception er) {
                 MessageBox.Show(er.ToString(), "Error!");
@@ -484,8 +484,8 @@ namespace EEPROMPROG {
         }
 
         private void btnAbort_Click(object sender, EventArgs e) {
-            if (devInctanse != null) {
-                devInctanse.Abort();
+            if (devInstance != null) {
+                devInstance.Abort();
             }
         }
 
