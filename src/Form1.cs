@@ -8,7 +8,7 @@ namespace EEPROMPROG {
         private System.ComponentModel.IContainer components;
         private Label label1;
         private ComboBox cbPorts;
-        private Button button1;
+        private Button btnAbout;
         private Button btnReadBIN;
         private Button btnWriteBIN;
         private ProgressBar progressBar1;
@@ -130,7 +130,7 @@ namespace EEPROMPROG {
 
         #region UI
 
-        private void button1_Click(object sender, EventArgs e) {
+        private void btnAbout_Click(object sender, EventArgs e) {
             string device = string.Empty;
 
             if (cbPorts.SelectedIndex != -1) {

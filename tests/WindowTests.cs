@@ -169,7 +169,7 @@ public class WindowTests {
     [Fact]
     public void About_shows_the_version_and_the_programmer() {
         Form1 form = Start();
-        string about = Assert.Single(Click(form, "button1"));
+        string about = Assert.Single(Click(form, "btnAbout"));
         Assert.Contains("KEEProg version 0.3c", about);
         Assert.Contains("KEEProg 1.0", about);
         form.Close();
