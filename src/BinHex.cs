@@ -591,12 +591,12 @@ namespace EEPROMPROG
             return value;
         }
 
-        private void SFillData(int adsress, string bytes)
+        private void SFillData(int address, string bytes)
         {
             for (int i = 0; i < bytes.Length >> 1; i++)
             {
                 string text = bytes.Substring(i << 1, 2);
-                byte.TryParse(text, System.Globalization.NumberStyles.AllowHexSpecifier,System.Globalization.CultureInfo.InvariantCulture, out this.data[adsress + i]);
+                byte.TryParse(text, System.Globalization.NumberStyles.AllowHexSpecifier,System.Globalization.CultureInfo.InvariantCulture, out this.data[address + i]);
             }
         }
 
@@ -604,7 +604,7 @@ namespace EEPROMPROG
         {
             try
             {
-                int dataLength = 0, readLires = 0;
+                int dataLength = 0, readLines = 0;
                 string line = string.Empty;
                 StreamReader sr = new StreamReader(filename);
                 while (!sr.EndOfStream)
@@ -636,7 +636,7 @@ namespace EEPROMPROG
                                 {
                                     dataLength = address + btc;
                                 }
-                                readLires++;
+                                readLines++;
                                 #endregion
                             }
                             break;
@@ -649,7 +649,7 @@ namespace EEPROMPROG
                                 {
                                     dataLength = address + btc;
                                 }
-                                readLires++;
+                                readLines++;
                                 #endregion
                             }
                             break;
@@ -662,7 +662,7 @@ namespace EEPROMPROG
                                 {
                                     dataLength = address + btc;
                                 }
-                                readLires++;
+                                readLines++;
                                 #endregion
                             }
                             break;
@@ -670,7 +670,7 @@ namespace EEPROMPROG
                             {
                                 // get the count of data lines
                                 address = SGetAddress2(line);
-                                if (readLires != address)
+                                if (readLines != address)
                                 {
                                     this.message += "S5:Count of data lines are diferent!\n";
                                 }
@@ -814,11 +814,11 @@ namespace EEPROMPROG
                 address += dataLen;
             }
             adrLen++;
-            int ultimate = 0;
-            string cBytes = rec9 + adrLen.ToString("X2") + ultimate.ToString(frmt);
+            int startAddress = 0;
+            string endRecord = rec9 + adrLen.ToString("X2") + startAddress.ToString(frmt);
             adrLen = 0xFF - adrLen;
-            cBytes += adrLen.ToString("X2");
-            SW.WriteLine(cBytes);
+            endRecord += adrLen.ToString("X2");
+            SW.WriteLine(endRecord);
             SW.Close();
             SW.Dispose();
             return true;
