@@ -157,7 +157,7 @@ namespace EEPROMPROG
                         maxSegmentLen = dLen;
                     }
                 }
-                int dataLength = maxSegment + (int)maxSegmentLen;
+                int dataLength = maxSegment + maxSegmentLen;
                 this.data = new byte[dataLength];
                 // data filling by 0xFF
                 for (int i = 0; i < data.Length; i++)
