@@ -620,16 +620,13 @@ namespace EEPROMPROG
                     
                     if (!SCRCOK(line))
                     {
-                        #region Invalid record
                         return false;
-                        #endregion
                     }
                     switch (mtype)
                     {
                         case "S0": break;
                         case "S1":
                             {
-                                #region begin header
                                 address = SGetAddress2(line);
                                 btc -= 3;
                                 if (dataLength < address + btc)
@@ -637,12 +634,10 @@ namespace EEPROMPROG
                                     dataLength = address + btc;
                                 }
                                 readLines++;
-                                #endregion
                             }
                             break;
                         case "S2":
                             {
-                                #region begin header
                                 address = SGetAddress3(line);
                                 btc -= 4;
                                 if (dataLength < address + btc)
@@ -650,12 +645,10 @@ namespace EEPROMPROG
                                     dataLength = address + btc;
                                 }
                                 readLines++;
-                                #endregion
                             }
                             break;
                         case "S3":
                             {
-                                #region begin header
                                 address = SGetAddress4(line);
                                 btc -= 5;
                                 if (dataLength < address + btc)
@@ -663,7 +656,6 @@ namespace EEPROMPROG
                                     dataLength = address + btc;
                                 }
                                 readLines++;
-                                #endregion
                             }
                             break;
                         case "S5":
